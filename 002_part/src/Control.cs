@@ -464,6 +464,7 @@ public class Control : MonoBehaviour {
 
     public void LoadSave(string name)
     {
+        SaveGame.instance.LoadBall(name);
     }
 
     void OnApplicationPause(bool aPause)

@@ -47,11 +47,37 @@ public class Inventory : MonoBehaviour {
     {
         // Paired with OnDisable, so a disabled inventory gets no purchase events.
         EventManager.onItemBought += OnItemBought;
+        IABAndroid.purchaseResultEvent += OnPurchaseResult;
     }
 
     void OnDisable()
     {
         EventManager.onItemBought -= OnItemBought;        
+        IABAndroid.purchaseResultEvent -= OnPurchaseResult;
+    }
+
+    void OnPurchaseResult(string product_id, bool bought)
+    {
+        string _flag = string.Empty;
+
+        if (product_id == "lcchristmas.inapp.brushespack01")
+        {
+            _flag = "IAP1";
+        }
+        else if (product_id == "lcchristmas.inapp.brushespack02")
+        {
+            _flag = "IAP2";
+        }
+        else if (product_id == "lcchristmas.inapp.removeads")
+        {
+            _flag = "IAP3";
+        }
+
+        if (bought && _flag != string.Empty)
+        {
+            PlayerPrefs.SetInt(_flag, 1);
+            EventManager.OnItemBought();
+        }
     }
 
     void OnItemBought()

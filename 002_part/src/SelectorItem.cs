@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SelectorItem : MonoBehaviour
+{
+	public int ID;
+	public string GUID;
+	public bool Farba;
+	public bool Photo;
+}
