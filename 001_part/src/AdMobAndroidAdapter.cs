@@ -16,6 +16,15 @@ public class AdMobAndroidAdapter : MonoBehaviour
 		AdMobAndroid.init( adMobPubliserId );
 		
 		_bannerCreated = false;
+		
+		EventManager.onEnterMainMenu += OnEnterMainMenu;
+	}
+
+
+	void OnEnterMainMenu()
+	{
+		if( Inventory.instance.isAdsIAPs() )
+			createBanner();
 	}
 
 
