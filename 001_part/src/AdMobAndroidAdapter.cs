@@ -21,6 +21,12 @@ public class AdMobAndroidAdapter : MonoBehaviour
 	}
 
 
+	void OnDisable()
+	{
+		EventManager.onEnterMainMenu -= OnEnterMainMenu;
+	}
+
+
 	void OnEnterMainMenu()
 	{
 		if( Inventory.instance.isAdsIAPs() )

@@ -36,9 +36,10 @@ namespace UnityEngine
             Output?.Invoke(line);
         }
 
-        /// <summary>Forgets every object, scene, resource and input; the player prefs are read again from dataPath.</summary>
+        /// <summary>Destroys every object and forgets every scene, resource and input; the player prefs are read again from dataPath.</summary>
         public static void Reset(string dataPath)
         {
+            objects.Where(g => g.transform.parent == null).ToList().ForEach(DestroyNow);
             objects.Clear(); behaviours.Clear(); invokes.Clear(); coroutines.Clear();
             scenes.Clear(); resources.Clear(); doomed.Clear(); pending.Clear(); Lines.Clear();
             deferring = false; nextLevel = null; quit = false;

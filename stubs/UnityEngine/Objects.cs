@@ -42,7 +42,7 @@ namespace UnityEngine
 
         public static Object[] FindObjectsOfType(Type type)
         {
-            IEnumerable<Component> live = Host.objects.ToList().SelectMany(g => g.components);
+            IEnumerable<Component> live = Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList();
             IEnumerable<Object> all = live.Cast<Object>()
                 .Concat(live.OfType<Renderer>().SelectMany(r => r.materials).Distinct());
             return all.Where(type.IsInstanceOfType).ToArray();
