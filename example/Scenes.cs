@@ -84,6 +84,14 @@ public static class Scenes
         public BakeCamera[] bakers = new BakeCamera[3];
         public PaskiMaster[] paski = new PaskiMaster[3];
         public KoloryMaster diffuse, reflection;
+
+        // Control and BallPreview hold the rigs under the same field names.
+        public void WireInto(MonoBehaviour script)
+        {
+            object[] values = { bakers[0], bakers[1], bakers[2], paski[0], paski[1], paski[2], diffuse, reflection };
+            string[] names = { "DiffuseBaker", "BumpBaker", "ReflectionBaker", "DiffusePaski", "BumpPaski", "ReflectionPaski", "DiffuseKolory", "ReflectionKolory" };
+            for (int i = 0; i != names.Length; i++) script.GetType().GetField(names[i]).SetValue(script, values[i]);
+        }
     }
 
     static Rigs BuildRigs()
@@ -182,14 +190,7 @@ public static class Scenes
         Dyndanie dyndanie = ballPivot.AddComponent<Dyndanie>();
 
         Control control = Obj("Control", null, Vector3.zero).AddComponent<Control>();
-        control.DiffuseBaker = rigs.bakers[0];
-        control.BumpBaker = rigs.bakers[1];
-        control.ReflectionBaker = rigs.bakers[2];
-        control.DiffusePaski = rigs.paski[0];
-        control.BumpPaski = rigs.paski[1];
-        control.ReflectionPaski = rigs.paski[2];
-        control.DiffuseKolory = rigs.diffuse;
-        control.ReflectionKolory = rigs.reflection;
+        rigs.WireInto(control);
         control.CameraPivot = cameraPivot;
         control.TeksturaMarkera = new Texture2D(8, 32) { name = "Marker" };
         control.BallPivot = ballPivot;
@@ -309,14 +310,7 @@ public static class Scenes
         Rigs rigs = BuildRigs();
 
         BallPreview preview = Obj("BallPreview", null, Vector3.zero).AddComponent<BallPreview>();
-        preview.DiffuseBaker = rigs.bakers[0];
-        preview.BumpBaker = rigs.bakers[1];
-        preview.ReflectionBaker = rigs.bakers[2];
-        preview.DiffusePaski = rigs.paski[0];
-        preview.BumpPaski = rigs.paski[1];
-        preview.ReflectionPaski = rigs.paski[2];
-        preview.DiffuseKolory = rigs.diffuse;
-        preview.ReflectionKolory = rigs.reflection;
+        rigs.WireInto(preview);
         preview.GUICamera = gui;
         preview.EnviromentMap = environment;
         preview.BallPivots = new GameObject[1 + card % 3];
