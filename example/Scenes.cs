@@ -22,10 +22,10 @@ public static class Scenes
         }
     }
 
-    // Brush textures: patterns 1-4 (pattern 4 with bump and reflection layers); ball prefabs 1-9.
+    // Brush textures: patterns 1-8 (pattern 4 with bump and reflection layers); ball prefabs 1-9.
     static void RegisterResources()
     {
-        foreach (string name in new[] { "Wzor1", "Wzor2", "Wzor3", "Wzor4", "Wzor4_bump", "Wzor4_refl" })
+        foreach (string name in new[] { "Wzor1", "Wzor2", "Wzor3", "Wzor4", "Wzor4_bump", "Wzor4_refl", "Wzor5", "Wzor6", "Wzor7", "Wzor8" })
             Host.RegisterResource("Brushes/" + name, new Texture2D(64, 64) { name = name });
         for (int i = 1; i <= 9; i++)
         {
@@ -153,16 +153,17 @@ public static class Scenes
         Obj("EventManager", null, Vector3.zero).AddComponent<EventManager>();
         Obj("GameMaster", null, Vector3.zero).AddComponent<GameMaster>();
 
-        // Brushes: ids 1-4 patterns, 11-14 colours, 21-24 reflective; in each, two free, one in
-        // pack 1 and one in pack 2.
+        // Brushes: ids 1-8 patterns, 11-18 colours, 21-28 reflective; in each, the third is in
+        // pack 1, the fourth in pack 2, the others free.
         GameObject inv = Obj("Inventory", null, Vector3.zero);
         Color none = new Color(0, 0, 0, 0);
-        Farba[] wzorki = new Farba[4], kolory = new Farba[4], reflective = new Farba[4];
-        int[] packs = { 0, 0, 1, 2 };
-        Color[] colours = { new Color(1, 0, 0, 1), new Color(0, 0.6f, 0, 1), new Color(0, 0, 1, 1), new Color(1, 0.8f, 0, 1) };
-        for (int i = 0; i != 4; i++)
+        Farba[] wzorki = new Farba[8], kolory = new Farba[8], reflective = new Farba[8];
+        int[] packs = { 0, 0, 1, 2, 0, 0, 0, 0 };
+        Color[] colours = { new Color(1, 0, 0, 1), new Color(0, 0.6f, 0, 1), new Color(0, 0, 1, 1), new Color(1, 0.8f, 0, 1),
+            new Color(1, 1, 1, 1), new Color(0.5f, 0, 0.5f, 1), new Color(1, 0.5f, 0, 1), new Color(0, 0, 0, 1) };
+        for (int i = 0; i != 8; i++)
         {
-            wzorki[i] = Brush(inv, 1 + i, packs[i], "Wzor" + (i + 1), 2 + 2 * i, none, none, false, false);
+            wzorki[i] = Brush(inv, 1 + i, packs[i], "Wzor" + (i + 1), 2 + 2 * (i % 4), none, none, false, false);
             kolory[i] = Brush(inv, 11 + i, packs[i], "", 1, colours[i], none, true, false);
             reflective[i] = Brush(inv, 21 + i, packs[i], "", 1, none, colours[i], false, true);
         }
@@ -273,13 +274,13 @@ public static class Scenes
         return g;
     }
 
-    // A row of icons along the top of the page, 2.5 units apart from x -13; its items are photos
-    // of saved baubles or brushes.
+    // A row of icons along the top of the page, 2.5 units apart from x -13; a drag slides it while
+    // it is longer than from there to the middle. Its items are photos of saved baubles or brushes.
     static ItemsSelector Selector(GameObject page, bool photos)
     {
         ItemsSelector s = Obj("Selector", page, Vector3.zero).AddComponent<ItemsSelector>();
         s.LeftMarker = Obj("LeftMarker", page, new Vector3(-13, 10.5f, 5));
-        s.RightMarker = Obj("RightMarker", page, new Vector3(13, 10.5f, 5));
+        s.RightMarker = Obj("RightMarker", page, new Vector3(0, 10.5f, 5));
         GameObject area = Box("TouchArea", page, new Vector3(0, 10.5f, 5), new Vector3(32, 2.5f, 1));
         s.TouchArea = area.AddComponent<BoxCollider>();
         s.DeltaX = 2.5f;

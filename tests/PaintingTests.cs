@@ -44,14 +44,17 @@ public class PaintingTests : GameTest
     {
         OpenPicker(152);
         Assert.Same(Picker.gameObject, Page);
-        Assert.Equal(new[] { 1, 2, -1 }, Items.Select(i => i.GetComponent<SelectorItem>().ID));
+        Assert.Equal(new[] { 1, 2, 5, 6, 7, 8, -1 }, Items.Select(i => i.GetComponent<SelectorItem>().ID));
         Assert.False(Picker.FillButton.active);
         Assert.Equal(1, Brush);
         Do("tap 176 720", "wait 0.2");
         Assert.Equal(2, Brush);
         Assert.Equal(new[] { 0f, 1f }, Items.Take(2).Select(i => i.renderer.materials[1].GetColor("_Color").a));
+        Do("drag 500 720 300 720", "wait 1");
+        Assert.Equal(-2, Picker.Selector.transform.localPosition.x, 1);
+        Assert.Equal(2, Brush);
         Reopen(272);
-        Assert.Equal(3, Picker.Selector.GetItemsNo());
+        Assert.Equal(7, Picker.Selector.GetItemsNo());
         Assert.True(Picker.FillButton.active);
         Assert.Equal(11, Brush);
         Reopen(392);

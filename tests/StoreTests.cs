@@ -61,14 +61,14 @@ public class StoreTests : GameTest
     public void J19_Picker_purchase_icon_buys_pack_1_then_pack_2()
     {
         IABAndroid.SetPaidForTest(Pack1);
-        // Two free patterns, then the purchase icon at index 2.
-        Do("tap 512 32", "wait 1", "tap 152 32", "wait 1.5", "tap 256 720", "wait 0.2");
+        // Six free patterns, then the purchase icon at index 6.
+        Do("tap 512 32", "wait 1", "tap 152 32", "wait 1.5", "tap 576 720", "wait 0.2");
 
         Assert.True(Printed("IAB: purchaseProduct " + Pack1 + ": bought"));
         Assert.Equal(1, PlayerPrefs.GetInt("IAP1", 0));
         Assert.True(IAPs[1]);
 
-        Do("tap 256 720", "wait 0.2");
+        Do("tap 576 720", "wait 0.2");
         Assert.True(Printed("IAB: purchaseProduct " + Pack2 + ": not bought"));
         Assert.False(IAPs[2]);
     }
