@@ -66,15 +66,11 @@ namespace UnityEngine
         public Material(Material source) { name = source.name; values = new Dictionary<string, object>(source.values); }
 
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public void SetColor(string property, Color c) => values[property] = c;
         public Color GetColor(string property) => values.TryGetValue(property, out object v) ? (Color)v : Color.white;
         public void SetTexture(string property, Texture t) => values[property] = t;
-        public Texture GetTexture(string property) => values.TryGetValue(property, out object v) ? (Texture)v : null;
         public void SetTextureScale(string property, Vector2 s) => values[property + "_ST"] = s;
-        public Vector2 GetTextureScale(string property) => values.TryGetValue(property + "_ST", out object v) ? (Vector2)v : new Vector2(1, 1);
         public void SetTextureOffset(string property, Vector2 o) => values[property + "_Offset"] = o;
-        public Vector2 GetTextureOffset(string property) => values.TryGetValue(property + "_Offset", out object v) ? (Vector2)v : Vector2.zero;
     }
 
     public class Collider : Behaviour
@@ -105,8 +101,6 @@ namespace UnityEngine
             }
             Vector3 p = ray.origin + ray.direction * near, size = max - min;
             hit.point = p;
-            hit.distance = near;
-            hit.collider = this;
             hit.textureCoord = new Vector2(Mathf.Clamp01((p.x - Math.Min(min.x, max.x)) / Math.Abs(size.x)), Mathf.Clamp01((p.y - Math.Min(min.y, max.y)) / Math.Abs(size.y)));
             return true;
         }
@@ -120,9 +114,8 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1;
-        /// <summary>Only changes the velocity: nothing here moves bodies.</summary>
-        public void AddForce(Vector3 force) => velocity += force / mass;
+        /// <summary>Only changes the velocity (of a body of mass 1): nothing here moves bodies.</summary>
+        public void AddForce(Vector3 force) => velocity += force;
     }
 
     public class TextMesh : Component
@@ -136,18 +129,10 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool isPlaying;
-        public void Play()
-        {
-            isPlaying = true;
-            Debug.Log("Playing clip: " + clip.name);
-        }
+        public void Play() => Debug.Log("Playing clip: " + clip.name);
     }
 
-    public class TextAsset : Object
-    {
-        public string text = "";
-    }
+    public class TextAsset : Object { }
 
     public class Texture : Object
     {

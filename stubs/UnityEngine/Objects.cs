@@ -8,8 +8,8 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum KeyCode { None, Escape }
-    public enum TextureFormat { ARGB32, RGB24, RGBA32 }
+    public enum KeyCode { Escape }
+    public enum TextureFormat { ARGB32 }
 
     public class ContextMenu : Attribute { public ContextMenu(string name) { } }
     public class HideInInspector : Attribute { }
