@@ -58,24 +58,12 @@ public class Inventory : MonoBehaviour {
 
     void OnPurchaseResult(string product_id, bool bought)
     {
-        string _flag = string.Empty;
+        // The products BuyIAP asks for, in the order of the IAP1-IAP3 flags.
+        int _id = System.Array.IndexOf(new string[] { "lcchristmas.inapp.brushespack01", "lcchristmas.inapp.brushespack02", "lcchristmas.inapp.removeads" }, product_id) + 1;
 
-        if (product_id == "lcchristmas.inapp.brushespack01")
+        if (bought && _id > 0)
         {
-            _flag = "IAP1";
-        }
-        else if (product_id == "lcchristmas.inapp.brushespack02")
-        {
-            _flag = "IAP2";
-        }
-        else if (product_id == "lcchristmas.inapp.removeads")
-        {
-            _flag = "IAP3";
-        }
-
-        if (bought && _flag != string.Empty)
-        {
-            PlayerPrefs.SetInt(_flag, 1);
+            PlayerPrefs.SetInt("IAP" + _id, 1);
             EventManager.OnItemBought();
         }
     }
