@@ -105,7 +105,7 @@ namespace UnityEngine
                 mb.awoken = true;
                 Call(mb, "Awake");
             }
-            bool on = mb.awoken && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy;
+            bool on = mb.awoken && mb.enabled && mb.gameObject.activeInHierarchy;
             if (on == mb.on) return;
             mb.on = on;
             Call(mb, on ? "OnEnable" : "OnDisable");
@@ -121,7 +121,7 @@ namespace UnityEngine
             objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).Where(c => c.enabled).ToList();
 
         /// <summary>Calls the method of that name, of any access, with no argument or the one given.</summary>
-        static bool Call(MonoBehaviour mb, string method, object value = null)
+        static void Call(MonoBehaviour mb, string method, object value = null)
         {
             if (!methods.TryGetValue((mb.GetType(), method), out MethodInfo m))
             {
@@ -130,7 +130,7 @@ namespace UnityEngine
                         .FirstOrDefault(x => x.Name == method && x.GetParameters().Length <= 1);
                 methods[(mb.GetType(), method)] = m;
             }
-            if (m == null) return false;
+            if (m == null) return;
             ParameterInfo[] ps = m.GetParameters();
             object arg = ps.Length == 0 ? null : value ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null);
             try
@@ -142,7 +142,6 @@ namespace UnityEngine
             {
                 Debug.LogError(e.InnerException.ToString());
             }
-            return true;
         }
 
         internal static void Send(IEnumerable<GameObject> targets, string method, object value)
@@ -180,15 +179,10 @@ namespace UnityEngine
             o.destroyed = true;
         }
 
+        /// <summary>Instantiate: a copy of the object's tree whose references inside the tree point at the copies.</summary>
         public static Object Clone(Object original)
         {
-            if (!(original is GameObject source))
-            {
-                Object copy = original is Material m ? new Material(m) : original.CloneRaw();
-                copy.destroyed = false;
-                return copy;
-            }
-            GameObject result = null;
+            GameObject source = (GameObject)original, result = null;
             Build(() =>
             {
                 Dictionary<Object, Object> map = new Dictionary<Object, Object>();
