@@ -74,6 +74,11 @@ public class CardTests : GameTest
         Assert.True(Printed("Gallery: save " + file));
         Assert.True(Printed("Toast:"));
         Assert.True(GameObject.Find("GUI Camera").GetComponent<Camera>().enabled);
+        Assert.Null(Camera.main.targetTexture);
+        Do("tap 912 64", "wait 0.5");
+        string second = "/mnt/sdcard/Baubles/Bauble" + PlayerPrefs.GetInt("bauble_no") + ".jpg";
+        Assert.NotEqual(file, second);
+        File.Delete(second);
     }
 
     [Fact]

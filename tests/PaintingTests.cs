@@ -40,6 +40,18 @@ public class PaintingTests : GameTest
     }
 
     [Fact]
+    public void SwitchBall_back_from_the_first_shape_wraps_to_the_last_owned_one()
+    {
+        foreach ((int pack, int last) in new[] { (0, 2), (1, 5), (2, 8) })
+        {
+            if (pack > 0) Buy(pack);
+            Control.SwitchBall(-1);
+            Assert.StartsWith("Ball " + (last + 1), Control.Ball.name);
+            Control.SelectBall(0);
+        }
+    }
+
+    [Fact]
     public void J5_Picker_lists_owned_brushes_then_the_purchase_icon_and_remembers_the_choice_per_category()
     {
         OpenPicker(152);

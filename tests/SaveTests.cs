@@ -28,12 +28,12 @@ public class SaveTests : GameTest
     }
 
     [Fact]
-    public void J12_work_in_progress_is_kept_on_resume_and_restored_after_a_restart()
+    public void J12_work_in_progress_is_kept_when_the_app_pauses_and_restored_after_a_restart()
     {
         Assert.Equal("Ball 1", C.Ball.name);
         Assert.All(C.DiffuseKolory.GetData(), c => Assert.Equal(Color.white, c));
         Do(PaintRedSecondShape);
-        Do("pause", "resume");
+        Do("pause");
         Restart();
         Assert.Equal(1, C.selected_ball);
         Assert.All(C.DiffuseKolory.GetData(), c => Assert.Equal(red, c));
@@ -52,7 +52,8 @@ public class SaveTests : GameTest
         Assert.Equal((first, 0), (S.loaded_ball_guid, C.selected_ball));
         C.LoadSave(second);
         Assert.Equal((second, 1), (S.loaded_ball_guid, C.selected_ball));
-        Do("tap 512 32", "wait 2");
+        Do("tap 32 32", "wait 1", "tap 272 32", "wait 2", "tap 512 32", "wait 2");
+        Assert.Equal(Screen.height - 80, C.MinGrabPos);
         Assert.Equal(new[] { first }, S.SaveIDs);
         Assert.False(PlayerPrefs.HasKey(second));
         Assert.False(File.Exists(Path.Combine(data, second + ".png")));

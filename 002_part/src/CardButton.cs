@@ -147,6 +147,7 @@ public class CardButton : MonoBehaviour
 		
 		if(Input.GetMouseButtonDown(0))
 		{
+			picked = false;
 			if(collider.Raycast(this.GUICamera.ScreenPointToRay(Input.mousePosition),out hit,10000))
 			{
 				picked = true;
@@ -282,6 +283,7 @@ public class CardButton : MonoBehaviour
 		JPGEncoder jpegEncoder = new JPGEncoder(_tmp,80);
 		jpegEncoder.doEncoding();
 		byte[] jpeg = jpegEncoder.GetBytes();
+		Destroy(_tmp);
 		
 		// The counter is raised before use, so files are numbered from Bauble1.jpg, and existing
 		// files with the same name are overwritten.
@@ -314,10 +316,12 @@ public class CardButton : MonoBehaviour
 		Camera.main.targetTexture = null;
 		
 		GUICamera.enabled = true;
+		blocked = false;
 		
 		_src = RenderTexture.GetTemporary(Screen.width,Screen.height,24);
 		Camera.main.targetTexture = _src;
 		Camera.main.Render();
+		Camera.main.targetTexture = null;
 		RenderTexture.ReleaseTemporary(_src);
 	}
 }

@@ -402,6 +402,12 @@ public class Control : MonoBehaviour {
     {        
         selected_ball += delta;
 
+        // Stepping back from 0 wraps to the last ball the packs allow.
+        if (selected_ball < 0)
+        {
+            selected_ball = Inventory.instance.IAPs[2] ? 8 : Inventory.instance.IAPs[1] ? 5 : 2;
+        }
+
         if (selected_ball == 3 && !Inventory.instance .IAPs [1])
         {            
             selected_ball = 6;
@@ -469,8 +475,8 @@ public class Control : MonoBehaviour {
 
     void OnApplicationPause(bool aPause)
     {
-        // Saves only on resume, and only when save_temp is set.
-        if (aPause == false)
+        // Saves on pause, and only when save_temp is set.
+        if (aPause == true)
         {
             if (save_temp == true)
             {

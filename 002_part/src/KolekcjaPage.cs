@@ -63,6 +63,7 @@ public class KolekcjaPage : MonoBehaviour
 		Control.instance.MinGrabPos = Screen.height - 80;
 		
 		locked = false;
+		exit = false;
 	}
 	
 	void _FillSelector()
