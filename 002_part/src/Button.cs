@@ -29,6 +29,7 @@ public class Button : MonoBehaviour
 
 		if(Input.GetMouseButtonDown(0))
 		{
+			picked = false;
 			if(collider.Raycast(GameGUI.instance.GUICamera.ScreenPointToRay(Input.mousePosition),out hit,10000))
 			{
 				picked = true;

@@ -217,9 +217,8 @@ public class ItemsSelector : MonoBehaviour
 		
 		this.selection_id = prev_selections[mode];
 		
-		// The stored selection is restored only below the last index, so a remembered last item
-		// resets to 0.
-		if(selection_id >= 0 && selection_id < items.Count-1)
+		// A remembered purchase icon is not restored; the selection resets to 0.
+		if(selection_id >= 0 && selection_id < items.Count && items[selection_id].GetComponent<SelectorItem>().ID != -1)
 		{
 			SelectItem(selection_id);
 
@@ -243,8 +242,11 @@ public class ItemsSelector : MonoBehaviour
 		
 		for(int i=items.Count-1;i>=0;i--)
 		{
-			// Each instance's material copy is destroyed explicitly along with the object.
-			Destroy(items[i].renderer.material);
+			// Each instance's material copies are destroyed explicitly along with the object.
+			for(int m=0;m!=items[i].renderer.materials.Length;m++)
+			{
+				Destroy(items[i].renderer.materials[m]);
+			}
 			Destroy(items[i]);
 		}
 		

@@ -36,6 +36,7 @@ public class YesNoToggle : MonoBehaviour
         // A toggle needs both press and release on this collider.
         if (Input.GetMouseButtonDown(0))
         {
+            picked = false;
             if ( collider.Raycast(GameGUI.instance.GUICamera.ScreenPointToRay(Input.mousePosition), out hit, 10000f))
             {
                 picked = true;
@@ -43,8 +44,7 @@ public class YesNoToggle : MonoBehaviour
         }
         if (Input.GetMouseButtonUp(0))
         {
-            // Picked stays set if the release misses, so a later release on the collider still
-            // counts.
+            // A release off the collider leaves picked set until the next press clears it.
             if (picked == false)
                 return;
 
