@@ -45,6 +45,7 @@ public class SaveGame : MonoBehaviour
 		RenderTexture.ReleaseTemporary(_src);
 
 		File.WriteAllBytes(PNGPath(guid),_tmp.EncodeToPNG());
+		Destroy(_tmp);
 
 		SaveIDs.Add(guid);
 		StoreSaveIDs();
