@@ -243,9 +243,10 @@ public class ItemsSelector : MonoBehaviour
 		for(int i=items.Count-1;i>=0;i--)
 		{
 			// Each instance's material copies are destroyed explicitly along with the object.
-			for(int m=0;m!=items[i].renderer.materials.Length;m++)
+			Material[] materials = items[i].renderer.materials;
+			for(int m=0;m!=materials.Length;m++)
 			{
-				Destroy(items[i].renderer.materials[m]);
+				Destroy(materials[m]);
 			}
 			Destroy(items[i]);
 		}
