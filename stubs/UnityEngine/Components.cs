@@ -208,7 +208,8 @@ namespace UnityEngine
         public byte[] EncodeToPNG()
         {
             using (SKBitmap bitmap = ToBitmap())
-                return bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray();
+            using (SKData data = bitmap.Encode(SKEncodedImageFormat.Png, 100))
+                return data.ToArray();
         }
 
         /// <summary>Decodes a PNG or JPEG file's bytes into this texture, taking the image's size.</summary>
