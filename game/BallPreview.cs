@@ -95,16 +95,12 @@ public class BallPreview : MonoBehaviour {
             return null;
         }
         
-        XmlSerializer bf = new XmlSerializer(type);
+        XmlSerializer serializer = new XmlSerializer(type);
 
-        object retVal = null;
-
-        using (StringReader memReader = new StringReader(to_de_serialize))
+        using (StringReader reader = new StringReader(to_de_serialize))
         {            
-            retVal = bf.Deserialize(memReader);
+            return serializer.Deserialize(reader);
         }
-        
-        return retVal;
     }
 
     public  static void SetObject(string name, object value)
@@ -115,22 +111,22 @@ public class BallPreview : MonoBehaviour {
         if (value != null)
         {
 
-            XmlSerializer bf = new XmlSerializer(value.GetType());
+            XmlSerializer serializer = new XmlSerializer(value.GetType());
 
             using (MemoryStream memStream = new MemoryStream())
             {
 
-                bf.Serialize(memStream, value);
+                serializer.Serialize(memStream, value);
 
                 serialized = System.Text.Encoding.ASCII.GetString(memStream.ToArray());
 
                 // Text before the first '<', such as a byte-order mark decoded into stray
                 // characters, is cut so the stored string starts with XML.
-                int MP3 = serialized.IndexOfAny(new char[] { '<' });
+                int xml_start = serialized.IndexOfAny(new char[] { '<' });
 
-                if (MP3 > 0)
+                if (xml_start > 0)
                 {
-                    serialized = serialized.Remove(0, MP3);
+                    serialized = serialized.Remove(0, xml_start);
                 }
 
             }
