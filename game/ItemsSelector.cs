@@ -117,52 +117,52 @@ public class ItemsSelector : MonoBehaviour
 	public void AddPhoto(Texture2D photo,string GUID)
 	{
 
-		GameObject sss = GameObject.Instantiate(IconPrefab) as GameObject;
+		GameObject icon = GameObject.Instantiate(IconPrefab) as GameObject;
 
 		
-		sss.renderer.material.SetTexture("_MainTex",photo);
+		icon.renderer.material.SetTexture("_MainTex",photo);
 		
-		sss.transform.parent = gameObject.transform;
+		icon.transform.parent = gameObject.transform;
 		
-		sss.transform.position = this.add_pos;
+		icon.transform.position = this.add_pos;
 		this.add_pos.x += DeltaX;
 		
-		SelectorItem s = sss.GetComponent<SelectorItem>();
+		SelectorItem s = icon.GetComponent<SelectorItem>();
 		s.GUID = GUID;
 
-		items.Add(sss);
+		items.Add(icon);
 	}
 	
 	public void AddItem(Farba item)
 	{
-		GameObject sss = GameObject.Instantiate(IconPrefab) as GameObject;
+		GameObject icon = GameObject.Instantiate(IconPrefab) as GameObject;
 		
-		sss.renderer.material.SetTexture("_MainTex",item.Icon);
+		icon.renderer.material.SetTexture("_MainTex",item.Icon);
 		
-		sss.transform.parent = gameObject.transform;
+		icon.transform.parent = gameObject.transform;
 		
-		sss.transform.position = this.add_pos;
+		icon.transform.position = this.add_pos;
 		this.add_pos.x += DeltaX;
 		
-		SelectorItem s = sss.GetComponent<SelectorItem>();
+		SelectorItem s = icon.GetComponent<SelectorItem>();
 		s.ID = item.ID;
 		
-		items.Add(sss);
+		items.Add(icon);
 	}
 	
 	public void AddIAPIcon()
 	{
-		GameObject sss = GameObject.Instantiate(IAPIconPrefab) as GameObject;
+		GameObject icon = GameObject.Instantiate(IAPIconPrefab) as GameObject;
 		
-		sss.transform.parent = gameObject.transform;
+		icon.transform.parent = gameObject.transform;
 		
-		sss.transform.position = this.add_pos;
+		icon.transform.position = this.add_pos;
 		this.add_pos.x += DeltaX;
 		
-		SelectorItem s = sss.GetComponent<SelectorItem>();
+		SelectorItem s = icon.GetComponent<SelectorItem>();
 		s.ID = -1;
 		
-		items.Add(sss);
+		items.Add(icon);
 	}
 	
 	
@@ -227,7 +227,7 @@ public class ItemsSelector : MonoBehaviour
 			SelectItem(0);
 		}
 		
-		pos_target = -(float)selection_id * Vector3.right * DeltaX;
+		pos_target = -selection_id * Vector3.right * DeltaX;
 		pos_target.x = Mathf.Clamp(pos_target.x,-max_slide,0);
 
 		// Starts off to the side so the lerp in Update slides the row into place.
