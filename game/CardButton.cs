@@ -47,14 +47,14 @@ public class CardButton : MonoBehaviour
 		}
 	}
 	
-	private void UpdateTexty(string textt)
+	private void UpdateTexty(string text)
 	{
 		for(int i=0;i!=Texty.Length;i++)
 		{
 			Texty[i].text = string.Empty;
 		}
 		
-		string[] splittt = textt.Split(' ');
+		string[] words = text.Split(' ');
 		
 		int texty_id = 0;
 		int word = 0;
@@ -62,24 +62,24 @@ public class CardButton : MonoBehaviour
 		
 		// Greedy word wrap over three text lines: each line takes as many remaining words as fit
 		// within 3.6 world units wide, dropping words from the end until it fits.
-		while(word < splittt.Length && texty_id < Texty.Length)
+		while(word < words.Length && texty_id < Texty.Length)
 		{
 			bool added = false;
-			int word_end = splittt.Length;
+			int word_end = words.Length;
 			
-			TextMesh Tekstt = Texty[texty_id];
+			TextMesh line = Texty[texty_id];
 			
 			while(!added)
 			{
-				Tekstt.text = string.Empty;
+				line.text = string.Empty;
 				
 				for(int k=word;k!=word_end;k++)
 				{
-					Tekstt.text += splittt[k] + " ";
+					line.text += words[k] + " ";
 				}
 				
 				
-				if(Tekstt.renderer.bounds.size.x > 3.6f)
+				if(line.renderer.bounds.size.x > 3.6f)
 				{
 					word_end--;
 				}else{
