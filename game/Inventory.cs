@@ -80,7 +80,7 @@ public class Inventory : MonoBehaviour {
     }
 
     [ContextMenu("X")]
-    void XX()
+    void PrintMaterialNames()
     {
         Object[] materials = FindObjectsOfType(typeof(Material));
 
@@ -148,26 +148,12 @@ public class Inventory : MonoBehaviour {
     /// </summary>
     public bool isMoreFarbyIAPs()
     {
-        bool _retval = false;
-        
-        if( !IAPs[1] || !IAPs[2] )
-        {
-            _retval = true;
-        }
-
-        return _retval;
+        return !IAPs[1] || !IAPs[2];
     }
 
     public bool isMoreIAPs()
     {
-        bool _retval = false;
-
-        if (!IAPs[1] || !IAPs[2] || !IAPs[3] )
-        {
-            _retval = true;
-        }
-
-        return _retval;
+        return !IAPs[1] || !IAPs[2] || !IAPs[3];
     }
 
     public bool isAdsIAPs()

@@ -133,7 +133,7 @@ public class MenuTests : GameTest
         Assert.Equal(Page.transform.position, G.GUICamera.transform.position);
         Assert.Equal(m.Select(x => x.gameObject == Page), m.Select(x => x.UpdateMe));
 
-        Inventory.instance.SendMessage("XX");
+        Inventory.instance.SendMessage("PrintMaterialNames");
         Assert.Contains("Theme 0", Host.Lines);
 
         BakeCamera bake = Control.instance.BumpBaker;
