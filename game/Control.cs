@@ -234,11 +234,11 @@ public class Control : MonoBehaviour {
         }
     }
     
-    private int HitToStripe(float hit)
+    private int HitToStripe(float v)
     {
         // Maps texture v to one of 32 stripes, with row 0 at the top. v 1.0 gives 0 and v 0.5
         // gives 16. v 0.0 gives 32, which PasteMarker skips.
-        return Mathf .FloorToInt((1.0f - hit) * 32.0f);
+        return Mathf .FloorToInt((1.0f - v) * 32.0f);
     }
 
     public void UndoDiffuseKolory()
@@ -360,11 +360,11 @@ public class Control : MonoBehaviour {
 
         Color _color;
         // PingPong stays within 0..0.5, so brightness pulses between 0.5 and 1.0.
-        float _sin = 0.5f + Mathf.PingPong(Time.time, 0.5f);
-        _color.r = _sin;
-        _color.g = _sin;
-        _color.b = _sin;
-        _color.a = _sin;
+        float _brightness = 0.5f + Mathf.PingPong(Time.time, 0.5f);
+        _color.r = _brightness;
+        _color.g = _brightness;
+        _color.b = _brightness;
+        _color.a = _brightness;
 
         for (int i = 0; i != height; i++)
         {
