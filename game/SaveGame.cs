@@ -37,8 +37,8 @@ public class SaveGame : MonoBehaviour
 
 		RenderTexture.active = _src;
 
-		Texture2D _tmp = new Texture2D(128,128);
-		_tmp.ReadPixels(new Rect(0,0,128,128),0,0);
+		Texture2D _tmp = new Texture2D(_src.width,_src.height);
+		_tmp.ReadPixels(new Rect(0,0,_src.width,_src.height),0,0);
 
 		RenderTexture.active = null;
 		Camera.main.targetTexture = null;
