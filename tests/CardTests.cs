@@ -15,7 +15,7 @@ public class CardTests : GameTest
     static int MainClips => Host.Lines.Count(l => l == "Playing clip: main");
 
     [Fact]
-    public void J14_MakePhoto_loads_Card0_with_the_selected_bauble()
+    public void MakePhoto_loads_Card0_with_the_selected_bauble()
     {
         OpenCard();
         Assert.Equal("Card0", Application.loadedLevelName);
@@ -32,7 +32,7 @@ public class CardTests : GameTest
     }
 
     [Fact]
-    public void J15_card_text_wraps_over_three_lines_and_is_kept_when_the_keyboard_closes()
+    public void card_text_wraps_over_three_lines_and_is_kept_when_the_keyboard_closes()
     {
         OpenCard();
         const string sentence = "Merry Christmas and a happy new year to all of you from the whole family";
@@ -46,7 +46,7 @@ public class CardTests : GameTest
     }
 
     [Fact]
-    public void J16_Change_cycles_the_cards_the_purchases_unlock()
+    public void Change_cycles_the_cards_the_purchases_unlock()
     {
         OpenCard();
         foreach (string card in new[] { "Card1", "Card2", "Card0" }) Change(card);
@@ -61,7 +61,7 @@ public class CardTests : GameTest
     }
 
     [Fact]
-    public void J17_Send_saves_a_1024x768_jpeg_to_the_gallery_and_brings_the_GUI_back()
+    public void Send_saves_a_1024x768_jpeg_to_the_gallery_and_brings_the_GUI_back()
     {
         OpenCard();
         PlayerPrefs.SetInt("bauble_no", new System.Random().Next(1000, 1000000));
@@ -82,7 +82,7 @@ public class CardTests : GameTest
     }
 
     [Fact]
-    public void J18_Exit_and_Escape_fade_out_of_the_card_to_main_with_its_music()
+    public void Exit_and_Escape_fade_out_of_the_card_to_main_with_its_music()
     {
         OpenCard();
         foreach (string leave in new[] { "tap 96 64", "key Escape" })

@@ -4,7 +4,7 @@ using Xunit;
 public class LaunchTests : GameTest
 {
     [Fact]
-    public void J1_Launch_loads_main_with_music_and_fades_to_the_main_page()
+    public void Launch_loads_main_with_music_and_fades_to_the_main_page()
     {
         Assert.Equal("main", Application.loadedLevelName);
         Assert.True(Printed("Loading level: Loader"));

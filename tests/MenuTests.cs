@@ -9,7 +9,7 @@ public class MenuTests : GameTest
     static float CamZ => CameraControl.instance.transform.localPosition.z;
 
     [Fact]
-    public void J2_Taps_and_Escape_switch_pages_that_open_close_glue_and_move_the_camera()
+    public void Taps_and_Escape_switch_pages_that_open_close_glue_and_move_the_camera()
     {
         Assert.Equal(-12, CamZ, 1);
         Do("drag 512 32 512 300", "wait 1");
@@ -30,7 +30,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J3_Ball_spins_turns_by_drag_below_MinGrabPos_and_is_nudged_by_tap_or_shake()
+    public void Ball_spins_turns_by_drag_below_MinGrabPos_and_is_nudged_by_tap_or_shake()
     {
         Transform p = Control.instance.CameraPivot.transform;
         Vector3 f = p.forward;
@@ -54,7 +54,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J21_FadeInOut_covers_raises_onFadeinout_then_fades_out_after_the_delay()
+    public void FadeInOut_covers_raises_onFadeinout_then_fades_out_after_the_delay()
     {
         int n = 0;
         EventManager.VoidHandler h = () => n++;
@@ -80,7 +80,7 @@ public class MenuTests : GameTest
     static float RightEdge => G.GUICamera.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x;
 
     [Fact]
-    public void J22_Icons_are_glued_by_screen_size_and_the_drawer_toggles()
+    public void Icons_are_glued_by_screen_size_and_the_drawer_toggles()
     {
         Do("tap 512 32", "wait 1");
         IconGlue d = G.MenuMalowaniePage.GetComponentInChildren<YesNoToggle>().ParentIcon;
@@ -100,7 +100,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J23_BakeCamera_renders_again_0_2_s_after_pause_and_resume()
+    public void BakeCamera_renders_again_0_2_s_after_pause_and_resume()
     {
         Camera c = Control.instance.DiffuseBaker.BakeCam;
         int n = c.renders;
@@ -113,7 +113,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J24_Editor_calls()
+    public void Editor_calls_place_stripes_step_the_edited_menu_list_materials_and_bake()
     {
         PositionStripes ps = Control.instance.DiffuseBaker.GetComponent<PositionStripes>();
         ps.StartZ = 3;

@@ -24,7 +24,7 @@ public class PaintingTests : GameTest
     }
 
     [Fact]
-    public void J4_WybierzMnie_steps_the_shape_over_the_owned_packs_and_wraps()
+    public void WybierzMnie_steps_the_shape_over_the_owned_packs_and_wraps()
     {
         Do("tap 512 32", "wait 1");
         int[] Steps(int n) => Enumerable.Range(0, n).Select(_ => { Do("tap 632 32", "wait 0.2"); return Control.selected_ball; }).ToArray();
@@ -52,7 +52,7 @@ public class PaintingTests : GameTest
     }
 
     [Fact]
-    public void J5_Picker_lists_owned_brushes_then_the_purchase_icon_and_remembers_the_choice_per_category()
+    public void Picker_lists_owned_brushes_then_the_purchase_icon_and_remembers_the_choice_per_category()
     {
         OpenPicker(152);
         Assert.Same(Picker.gameObject, Page);
@@ -76,7 +76,7 @@ public class PaintingTests : GameTest
     }
 
     [Fact]
-    public void J6_A_drag_blends_the_touched_colour_stripe_with_one_snapshot_and_Fill_colours_all()
+    public void A_drag_blends_the_touched_colour_stripe_with_one_snapshot_and_Fill_colours_all()
     {
         OpenPicker(272);
         Do("drag 512 384 512 380", "wait 0.2");
@@ -94,7 +94,7 @@ public class PaintingTests : GameTest
     }
 
     [Fact]
-    public void J7_Releasing_a_pattern_pastes_its_layers_on_the_touched_stripes_and_clears_the_marker()
+    public void Releasing_a_pattern_pastes_its_layers_on_the_touched_stripes_and_clears_the_marker()
     {
         OpenPicker(152);
         Do("drag 512 384 512 380");
@@ -114,7 +114,7 @@ public class PaintingTests : GameTest
     }
 
     [Fact]
-    public void J8_Undo_shows_with_history_restores_the_last_touch_and_leaving_the_picker_drops_it()
+    public void Undo_shows_with_history_restores_the_last_touch_and_leaving_the_picker_drops_it()
     {
         OpenPicker(272);
         Assert.False(Picker.UndoButton.active);
@@ -138,7 +138,7 @@ public class PaintingTests : GameTest
     }
 
     [Fact]
-    public void J9_ClearAll_at_a_fresh_start_and_Clear_empties_patterns_and_resets_colours()
+    public void ClearAll_at_a_fresh_start_and_Clear_empties_patterns_and_resets_colours()
     {
         Assert.Equal(0, Control.selected_ball);
         Assert.StartsWith("Ball 1", Control.Ball.name);
@@ -153,7 +153,7 @@ public class PaintingTests : GameTest
     }
 
     [Fact]
-    public void J10_ThemeButton_shows_only_the_next_theme_and_wraps()
+    public void ThemeButton_shows_only_the_next_theme_and_wraps()
     {
         Do("tap 512 32", "wait 1");
         foreach (int theme in new[] { 1, 2, 0 })

@@ -12,7 +12,7 @@ public class SaveTests : GameTest
     static SaveGame S => SaveGame.instance;
 
     [Fact]
-    public void J11_BallReady_saves_xml_png_and_id_then_opens_the_collection()
+    public void BallReady_saves_xml_png_and_id_then_opens_the_collection()
     {
         Do(PaintRedSecondShape);
         Do("tap 992 32", "wait 1");
@@ -28,7 +28,7 @@ public class SaveTests : GameTest
     }
 
     [Fact]
-    public void J12_work_in_progress_is_kept_when_the_app_pauses_and_restored_after_a_restart()
+    public void work_in_progress_is_kept_when_the_app_pauses_and_restored_after_a_restart()
     {
         Assert.Equal("Ball 1", C.Ball.name);
         Assert.All(C.DiffuseKolory.GetData(), c => Assert.Equal(Color.white, c));
@@ -40,7 +40,7 @@ public class SaveTests : GameTest
     }
 
     [Fact]
-    public void J13_collection_lists_loads_and_deletes_saved_baubles()
+    public void collection_lists_loads_and_deletes_saved_baubles()
     {
         Do("tap 512 32", "wait 1", "tap 992 32", "wait 2", "tap 32 32", "wait 1",
            "tap 512 32", "wait 1", "tap 632 32", "wait 0.2", "tap 992 32", "wait 2");

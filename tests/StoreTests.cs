@@ -11,7 +11,7 @@ public class StoreTests : GameTest
     static int Banners => Host.Lines.Count(l => l.Contains("AdMob: createBanner"));
 
     [Fact]
-    public void J19_Unpaid_purchase_asks_the_store_and_unlocks_nothing()
+    public void Unpaid_purchase_asks_the_store_and_unlocks_nothing()
     {
         Do("tap 752 32", "wait 1", "tap 272 384", "wait 0.2");
 
@@ -23,7 +23,7 @@ public class StoreTests : GameTest
     }
 
     [Fact]
-    public void J19_Paid_purchases_unlock_their_packs_and_the_last_one_returns_to_the_main_page()
+    public void Paid_purchases_unlock_their_packs_and_the_last_one_returns_to_the_main_page()
     {
         foreach (string id in new[] { Pack1, Pack2, RemoveAds }) IABAndroid.SetPaidForTest(id);
         Do("tap 752 32", "wait 1", "tap 272 384", "wait 0.2");
@@ -45,7 +45,7 @@ public class StoreTests : GameTest
     }
 
     [Fact]
-    public void J19_Restore_sets_the_flags_of_the_paid_products_only()
+    public void Restore_sets_the_flags_of_the_paid_products_only()
     {
         IABAndroid.SetPaidForTest(Pack1);
         IABAndroid.SetPaidForTest(RemoveAds);
@@ -58,7 +58,7 @@ public class StoreTests : GameTest
     }
 
     [Fact]
-    public void J19_Picker_purchase_icon_buys_pack_1_then_pack_2()
+    public void Picker_purchase_icon_buys_pack_1_then_pack_2()
     {
         IABAndroid.SetPaidForTest(Pack1);
         // Six free patterns, then the purchase icon at index 6.
@@ -74,7 +74,7 @@ public class StoreTests : GameTest
     }
 
     [Fact]
-    public void J20_Banner_is_sized_and_centred_by_screen_and_density_until_ads_are_removed()
+    public void Banner_is_sized_and_centred_by_screen_and_density_until_ads_are_removed()
     {
         AdMobAndroid.density = 2;
         Restart(800, 480);
