@@ -18,12 +18,12 @@ public class BakeCamera : MonoBehaviour
 
     public void OnApplicationPause(bool pause)
     {                
-        // Invoke finds the method by its name string, so renaming ForceRener stops this re-render
+        // Invoke finds the method by its name string, so renaming ForceRender stops this re-render
         // without any compile error.
-        this.Invoke("ForceRener", 0.2f);    
+        this.Invoke("ForceRender", 0.2f);    
     }
 
-    void ForceRener()
+    void ForceRender()
     {
         this.BakeCam.Render();        
     }
